@@ -105,6 +105,7 @@ http://www.codeproject.com/KB/edit/FastColoredTextBox_.aspx
                         this.Controls.Add(textBox);
                         
                         this.Resize         +=new System.EventHandler(this.FormResize);
+                        this.Load           +=new System.EventHandler(this.FormResize);
                         this.Closing        +=new CancelEventHandler(this.MainFormFormClosing);
                         
                         _ClipBoard      = new ClipBoardRing(10);

@@ -8,9 +8,9 @@ namespace belneLor
 		#region vars
 
 		/// <summary>
-		/// CodeBase is a path to the assembly; its folder holds every settings and list file.
+		/// Location is the local path of the assembly; its folder holds every settings and list file.
 		/// </summary>
-		public static string Apppath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+		public static string Apppath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 		public static string ConfigFile = Path.Combine(Apppath, "config.xml");
 		public static string AppearanceFile = Path.Combine(Apppath, "appearance.xml");
 
