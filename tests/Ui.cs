@@ -7,8 +7,6 @@ using System.Windows.Forms;
 using FastColoredTextBoxNS;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace belneLor.Tests
 {
     /// <summary>
@@ -115,29 +113,37 @@ namespace belneLor.Tests
         protected static void Answer(Action action, params Action<Form>[] answers)
         {
             int next = 0;
+            bool waiting = false;
             Exception failure = null;
             Timer timer = new Timer();
             timer.Interval = 150;
             timer.Tick += delegate
             {
                 Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
-                if (top == null)
+                if (top == null || waiting)
                     return;
-                try
+                waiting = true;
+                // Answered outside the tick, so that a form which the answer opens is answered too.
+                top.BeginInvoke((MethodInvoker)delegate
                 {
-                    if (next == answers.Length)
-                        throw new InvalidOperationException("Unanswered: " + top.Text);
-                    answers[next++](top);
-                }
-                catch (Exception e)
-                {
-                    failure = failure ?? e;
-                    next = answers.Length;
-                    MenuItem cansel = top.Menu == null ? null : top.Menu.MenuItems.Cast<MenuItem>().FirstOrDefault(i => i.Text == "Cansel");
-                    if (cansel != null)
-                        cansel.PerformClick();
-                    top.DialogResult = DialogResult.Cancel;
-                }
+                    waiting = false;
+                    try
+                    {
+                        if (next == answers.Length)
+                            throw new InvalidOperationException("Unanswered: " + top.Text);
+                        answers[next++](top);
+                    }
+                    catch (Exception e)
+                    {
+                        if (failure == null)
+                            failure = e;
+                        next = answers.Length;
+                        MenuItem cansel = top.Menu == null ? null : top.Menu.MenuItems.Cast<MenuItem>().FirstOrDefault(i => i.Text == "Cansel");
+                        if (cansel != null)
+                            cansel.PerformClick();
+                        top.DialogResult = DialogResult.Cancel;
+                    }
+                });
             };
             timer.Start();
             try

@@ -484,6 +484,14 @@ http://www.codeproject.com/KB/edit/FastColoredTextBox_.aspx
                                         this.FileOpen();
                                         break;
                                 }
+                                // The chosen file's text becomes a new untitled document, so
+                                // Save goes to Save As and the template is never overwritten.
+                                case MenuActions.FromTemplate:  {
+                                        if(this.FileOpen()) {
+                                                this._File = "";
+                                        }
+                                        break;
+                                }
                                 case MenuActions.FileSave:      {
                                         this.FileSave();
                                         break;
@@ -743,7 +751,7 @@ http://www.codeproject.com/KB/edit/FastColoredTextBox_.aspx", "belneLor", Messag
 
                 #region File operations
 
-                private void FileOpen() {
+                private bool FileOpen() {
                         if(this.WindowClose()) {
                                 using (Lannorix.CF.Forms.OpenFileDialog ofd = new Lannorix.CF.Forms.OpenFileDialog()) {
                                         ofd.Dir             = Config.Appearance.Instance.WorkDir;
@@ -751,9 +759,11 @@ http://www.codeproject.com/KB/edit/FastColoredTextBox_.aspx", "belneLor", Messag
                                         
                                         if(ofd.ShowDialog() == DialogResult.OK) {
                                                 FileOpener(ofd.FullName);
+                                                return true;
                                         }
                                 }
                         }
+                        return false;
                 }
                 private void FileOpener(string file) {
                         try {

@@ -81,6 +81,10 @@ namespace Lannorix.CF.Forms
             menuItem1.Text = "Up";
             menuItem1.Click += new EventHandler(Up_Tap);
             mainMenu1.MenuItems.Add(menuItem1);
+            menuItem1 = new MenuItem();
+            menuItem1.Text = "OK";
+            menuItem1.Click += new EventHandler(OK_Tap);
+            mainMenu1.MenuItems.Add(menuItem1);
             Menu = mainMenu1;
 
             textBoxName = new TextBox();
