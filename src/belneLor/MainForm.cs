@@ -944,6 +944,7 @@ http://www.codeproject.com/KB/edit/FastColoredTextBox_.aspx
                         this.Font               = Config.Settings.Instance.SysFont;
                         textBox.BackColor       = Config.Settings.Instance.BackColor;
                         textBox.Font            = Config.Settings.Instance.TextFont;
+                        textBox.ForeColor       = Config.Settings.Instance.TextColor;
                 }
         }
         

@@ -8,7 +8,7 @@ namespace Lannorix.CF.Forms
 {
     /// <summary>
     /// Base for small dialogs. It scales at 192 dpi, records orientation and text box height for
-    /// subclass layout, and adds a Cansel menu.
+    /// subclass layout, and adds a Cansel and an OK menu.
     /// </summary>
     public class BlankDialog : System.Windows.Forms.Form
     {
@@ -51,6 +51,10 @@ namespace Lannorix.CF.Forms
                 menuItemCansel.Text = "Cansel";
                 menuItemCansel.Click += new EventHandler(mi_Click);
                 mainMenu.MenuItems.Add(menuItemCansel);
+                MenuItem menuItemOK = new MenuItem();
+                menuItemOK.Text = "OK";
+                menuItemOK.Click += new EventHandler(miOK_Click);
+                mainMenu.MenuItems.Add(menuItemOK);
                 this.Menu = mainMenu;
                 ResumeLayout(false);
         }
@@ -59,6 +63,12 @@ namespace Lannorix.CF.Forms
         {
             // The result is set before closing, so the caller sees Cancel.
             DialogResult = DialogResult.Cancel;
+            Close();
+        }
+
+        private void miOK_Click(object sender, EventArgs e)
+        {
+            DialogResult = DialogResult.OK;
             Close();
         }
     }//class BlankDialog
