@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -8,36 +7,6 @@ namespace belneLor.Tests
 {
     public class FileTests : UiTest
     {
-        private static ListView List(Form dialog)
-        {
-            return All(dialog).OfType<ListView>().Single();
-        }
-
-        private static string[] Listing(Form dialog)
-        {
-            return List(dialog).Items.Cast<ListViewItem>().Select(i => i.SubItems.Count > 1 ? i.Text + " " + i.SubItems[1].Text : i.Text).ToArray();
-        }
-
-        private static void Select(Form dialog, string name)
-        {
-            List(dialog).Items.Cast<ListViewItem>().First(i => i.Text == name).Selected = true;
-        }
-
-        /// <summary>
-        /// A double-click on an item.
-        /// </summary>
-        private static void Activate(Form dialog, string name)
-        {
-            Select(dialog, name);
-            typeof(ListView).GetMethod("OnItemActivate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(List(dialog), new object[] { System.EventArgs.Empty });
-        }
-
-        private static void TypeName(Form dialog, string name)
-        {
-            All(dialog).OfType<TextBox>().First(t => !t.ReadOnly).Text = name;
-            Click(dialog, "OK");
-        }
-
         private static string[] RecentFiles(MainForm form)
         {
             return Item(form.Menu, "File", "Recent Files").MenuItems.Cast<MenuItem>().Select(i => i.Text).ToArray();

@@ -86,6 +86,36 @@ namespace belneLor.Tests
                 wndProc.Invoke(control, new object[] { Message.Create(control.Handle, 0x0102, (IntPtr)c, IntPtr.Zero) });
         }
 
+        protected static ListView List(Form dialog)
+        {
+            return All(dialog).OfType<ListView>().Single();
+        }
+
+        protected static string[] Listing(Form dialog)
+        {
+            return List(dialog).Items.Cast<ListViewItem>().Select(i => i.SubItems.Count > 1 ? i.Text + " " + i.SubItems[1].Text : i.Text).ToArray();
+        }
+
+        protected static void Select(Form dialog, string name)
+        {
+            List(dialog).Items.Cast<ListViewItem>().First(i => i.Text == name).Selected = true;
+        }
+
+        /// <summary>
+        /// A double-click on an item.
+        /// </summary>
+        protected static void Activate(Form dialog, string name)
+        {
+            Select(dialog, name);
+            typeof(ListView).GetMethod("OnItemActivate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(List(dialog), new object[] { EventArgs.Empty });
+        }
+
+        protected static void TypeName(Form dialog, string name)
+        {
+            All(dialog).OfType<TextBox>().First(t => !t.ReadOnly).Text = name;
+            Click(dialog, "OK");
+        }
+
         protected static void Press(Control parent, string text)
         {
             All(parent).OfType<Button>().First(b => b.Text == text).PerformClick();
