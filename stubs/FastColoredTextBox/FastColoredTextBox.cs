@@ -35,6 +35,7 @@ namespace FastColoredTextBoxNS
             textArea.VScroll += new EventHandler(textArea_Moved);
             textArea.SelectionChanged += new EventHandler(textArea_Moved);
             textArea.Resize += new EventHandler(textArea_Moved);
+            textArea.KeyPress += new KeyPressEventHandler(textArea_KeyPress);
 
             lineNumbers = new Panel();
             lineNumbers.Dock = DockStyle.Left;
@@ -64,6 +65,9 @@ namespace FastColoredTextBoxNS
             set { textArea.WordWrap = value; }
         }
 
+        /// <summary>
+        /// When set, a new line starts with the indent of the line before it.
+        /// </summary>
         public bool AutoIndent { get; set; }
 
         /// <summary>
@@ -192,6 +196,21 @@ namespace FastColoredTextBoxNS
                 OnTextChanged();
         }
 
+        private void textArea_KeyPress(object sender, KeyPressEventArgs e)
+        {
+            if (AutoIndent && e.KeyChar == '\r' && !textArea.ReadOnly)
+            {
+                string text = textArea.Text;
+                int caret = textArea.SelectionStart;
+                int start = caret == 0 ? 0 : text.LastIndexOf('\n', caret - 1) + 1;
+                int end = start;
+                while (end < caret && (text[end] == ' ' || text[end] == '\t'))
+                    end++;
+                textArea.SelectedText = "\n" + text.Substring(start, end - start);
+                e.Handled = true;
+            }
+        }
+
         private void textArea_Moved(object sender, EventArgs e)
         {
             lineNumbers.Invalidate();
@@ -210,7 +229,7 @@ namespace FastColoredTextBoxNS
         {
             string text = textArea.Text;
             int start = 0;
-            for (int number = 1; start < text.Length || start == 0; number++)
+            for (int number = 1; start <= text.Length; number++)
             {
                 int y = textArea.GetPositionFromCharIndex(start).Y;
                 if (y > lineNumbers.Height)
