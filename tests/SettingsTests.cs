@@ -85,9 +85,12 @@ namespace belneLor.Tests
                 c => Press(c, "BackGround Color"),
                 d =>
                 {
+                    Assert.Equal(new decimal[] { 255, 255, 255 }, Numbers(d).Select(n => n.Value));
                     Numbers(d)[1].Value = 0;
                     Click(d, "Cansel");
                 },
+                c => Press(c, "BackGround Color"),
+                d => Click(d, "OK"),
                 c => Click(c, "OK"));
 
             Assert.Equal(Color.FromArgb(200, 0, 50), TextColorAt(form, 0));

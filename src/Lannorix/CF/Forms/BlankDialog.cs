@@ -262,9 +262,9 @@ namespace Lannorix.CF.Forms
             get { return label1.BackColor; }
             set
             {
-                numericUpDownRed.Value = value.R;
-                numericUpDownGreen.Value = value.G;
-                numericUpDownBlue.Value = value.B;
+                numericUpDownRed.Value = trackBarRed.Value = value.R;
+                numericUpDownGreen.Value = trackBarGreen.Value = value.G;
+                numericUpDownBlue.Value = trackBarBlue.Value = value.B;
             }
         }
     }
