@@ -40,7 +40,7 @@ namespace belneLor.Tests
         [Fact]
         public void CopyCutAndPasteUseTheClipboardAndThePasteHistory()
         {
-            MainForm form = StartNew("one two");
+            MainForm form = StartNew("one два");
             Editor(form).SelectionStart = 0;
             Editor(form).SelectionLength = 3;
             Click(form, "Edit", "Copy");
@@ -50,11 +50,11 @@ namespace belneLor.Tests
             Editor(form).SelectionLength = 3;
             Editor(form).ContextMenu.MenuItems.Cast<MenuItem>().Single(i => i.Text == "Cut").PerformClick();
             Assert.Equal("one ", Editor(form).Text);
-            Assert.Equal(new[] { "two", "one" }, Item(form.Menu, "Edit", "Paste history").MenuItems.Cast<MenuItem>().Select(i => i.Text).Take(2));
+            Assert.Equal(new[] { "два", "one" }, Item(form.Menu, "Edit", "Paste history").MenuItems.Cast<MenuItem>().Select(i => i.Text).Take(2));
 
             Click(form, "Edit", "Paste");
             Click(form, "Edit", "Paste history", "one");
-            Assert.Equal("one twoone", Editor(form).Text);
+            Assert.Equal("one дваone", Editor(form).Text);
 
             Answer(() => Click(form, "File", "Close"), m => Press(m, "No"));
             Editor(form).SelectionStart = 0;
@@ -137,9 +137,9 @@ namespace belneLor.Tests
                 Click(r, "Edit", "Select All");
                 Click(r, "Edit", "Copy");
                 Assert.Equal("b", Clipboard.GetText());
-                Clipboard.SetText("x+");
+                Clipboard.SetText("я+");
                 Click(r, "Edit", "Paste");
-                Assert.Equal("x+", Pattern(r).Text);
+                Assert.Equal("я+", Pattern(r).Text);
                 r.Close();
             });
         }

@@ -725,8 +725,8 @@ http://www.codeproject.com/KB/edit/FastColoredTextBox_.aspx", "belneLor", Messag
                 private void ClipPaste(int clipindex) {
                         if(clipindex == 0) {
                             IDataObject clipboard = Clipboard.GetDataObject();
-                            if(clipboard.GetDataPresent(DataFormats.Text)) {
-                                    string paste    = (string)clipboard.GetData(DataFormats.Text);
+                            if(clipboard.GetDataPresent(DataFormats.UnicodeText)) {
+                                    string paste    = (string)clipboard.GetData(DataFormats.UnicodeText);
                                     
                                     this.ClipBoardRotate(paste);
                                     this.PrintText(paste);

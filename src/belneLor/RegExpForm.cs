@@ -313,9 +313,9 @@ namespace belneLor
 
 				case MenuActions.ClipPaste:
 					IDataObject iData = Clipboard.GetDataObject();
-					if (iData.GetDataPresent(DataFormats.Text))
+					if (iData.GetDataPresent(DataFormats.UnicodeText))
 					{
-						textBoxPattern.SelectedText = (string) iData.GetData(DataFormats.Text);
+						textBoxPattern.SelectedText = (string) iData.GetData(DataFormats.UnicodeText);
 					}
 					break;
 
