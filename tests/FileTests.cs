@@ -78,6 +78,20 @@ namespace belneLor.Tests
         }
 
         [Fact]
+        public void TheSaveDialogKeepsAPresetNameAndChecksTheNameAgainAfterCansel()
+        {
+            using (Lannorix.CF.Forms.SaveFileDialog dialog = new Lannorix.CF.Forms.SaveFileDialog())
+            {
+                dialog.FullName = Path.Combine(Dir, "preset.htm");
+                Answer(() => Assert.Equal(DialogResult.OK, dialog.ShowDialog()), d => Click(d, "OK"));
+                Assert.Equal(Path.Combine(Dir, "preset.htm"), dialog.FullName);
+
+                Answer(() => dialog.ShowDialog(), d => Click(d, "Cansel"));
+                Answer(() => dialog.ShowDialog(), d => Click(d, "OK"), d => Click(d, "Cansel"));
+            }
+        }
+
+        [Fact]
         public void SaveAsNeedsANameAndAsksBeforeReplacingAFile()
         {
             string old = WriteFile("old.htm", "v1");

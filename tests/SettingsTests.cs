@@ -155,6 +155,8 @@ namespace belneLor.Tests
                 dialog.SelectedFont = new Font("DejaVu Sans", 12, FontStyle.Bold | FontStyle.Underline);
                 Assert.Equal(FontStyle.Bold | FontStyle.Underline, dialog.SelectedFont.Style);
                 Assert.Equal("DejaVu Sans", dialog.SelectedFont.Name);
+                dialog.SelectedFont = new Font("DejaVu Sans", 60);
+                Assert.Equal(48, dialog.SelectedFont.Size);
             }
         }
     }

@@ -14,9 +14,9 @@ namespace Lannorix.CF.Drawing
         /// </summary>
         public static float GetResolution()
         {
-            var control = new Control();
-            Graphics graphics = control.CreateGraphics();
-            return graphics.DpiY;
+            using (var control = new Control())
+            using (Graphics graphics = control.CreateGraphics())
+                return graphics.DpiY;
         }
 
         /// <summary>

@@ -19,8 +19,8 @@ namespace Lannorix.CF.Drawing
             {
                 using (Graphics g = Graphics.FromImage(original))
                 {
-                    var brush = new SolidBrush(Color.Transparent);
-                    g.FillRectangle(brush, 0, 0, sW, sH);
+                    using (var brush = new SolidBrush(Color.Transparent))
+                        g.FillRectangle(brush, 0, 0, sW, sH);
                     g.DrawIcon(icon, 0, 0);
                 }
                 using (Graphics gNew = Graphics.FromImage(newbitmap))

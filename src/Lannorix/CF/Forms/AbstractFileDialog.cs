@@ -32,8 +32,8 @@ namespace Lannorix.CF.Forms
         int baseHeight;
         string _path = "\\";
         /// <summary>
-        /// Set only by Cansel. It lets Closing skip validation, because Cansel clears the name,
-        /// which would otherwise keep the dialog open.
+        /// Set by Cansel and cleared on Load. It lets Closing skip validation, because Cansel
+        /// clears the name, which would otherwise keep the dialog open.
         /// </summary>
         bool tapedCansel = false;
 
@@ -146,6 +146,8 @@ namespace Lannorix.CF.Forms
         /// </summary>
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+                _ImageIcons.Dispose();
             base.Dispose(disposing);
         }
 
@@ -502,9 +504,13 @@ namespace Lannorix.CF.Forms
         /// </summary>
         private void FileDialogs_Load(object sender, EventArgs e)
         {
-            // The image list must be attached before the first catalog fills it.
+            // The image list must be attached before the first catalog fills it. A name set
+            // before the dialog is shown is kept, though catalog clears the name box.
+            tapedCansel = false;
             listView1.SmallImageList = _ImageIcons;
+            string name = filename;
             catalog(path);
+            filename = name;
         }
 
 

@@ -39,7 +39,8 @@ namespace Lannorix.CF.Forms
             Landscape = Display.Landscape;            
             // A temporary text box's default height becomes the row height that subclasses lay out
             // with.
-            _baseHeight = new TextBox().Height;
+            using (TextBox textBox = new TextBox())
+                _baseHeight = textBox.Height;
             InitializeComponent();
         }
 

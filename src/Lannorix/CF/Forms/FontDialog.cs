@@ -59,7 +59,7 @@ namespace Lannorix.CF.Forms
             numericFontSize.Location = new Point(this.ClientSize.Width - fontBoxWidth - 5, 5);
             numericFontSize.Size = new Size(fontBoxWidth, this._baseHeight);
             // A size outside 4 to 48 cannot be shown, because setting Value outside this range
-            // makes NumericUpDown throw ArgumentOutOfRangeException.
+            // makes NumericUpDown throw ArgumentOutOfRangeException. SetFont shows the nearest.
             numericFontSize.Minimum = 4;
             numericFontSize.Maximum = 48;
             // Every input shares one handler that rebuilds the font from the controls and
@@ -177,8 +177,9 @@ namespace Lannorix.CF.Forms
             checkItalic.Checked = (font.Style & FontStyle.Italic) != 0;
             checkUnderline.Checked = (font.Style & FontStyle.Underline) != 0;
             checkStrikeout.Checked = (font.Style & FontStyle.Strikeout) != 0;
-            // The fraction is dropped, so a 10.5-point font shows as 10.
-            numericFontSize.Value = (int)font.Size;
+            // The fraction is dropped, so a 10.5-point font shows as 10, and a size outside 4 to
+            // 48 shows as the nearest of the two.
+            numericFontSize.Value = Math.Max(numericFontSize.Minimum, Math.Min(numericFontSize.Maximum, (int)font.Size));
         }
 
         void GetFont()
