@@ -38,6 +38,25 @@ namespace belneLor.Tests
         }
 
         [Fact]
+        public void UndoStaysWithinTheOpenedFile()
+        {
+            WriteFile("b.htm", "b");
+            MainForm form = Start(WriteFile("a.htm", "a"));
+            Type(TextArea(form), "x");
+            Click(form, "Edit", "Undo");
+            Assert.Equal("a", Editor(form).Text);
+
+            Answer(() => Click(form, "File", "Open"), m => Press(m, "No"), d => Activate(d, "b.htm"));
+            Click(form, "Edit", "Undo");
+            Assert.Equal("b", Editor(form).Text);
+
+            Type(TextArea(form), "y");
+            Answer(() => Click(form, "File", "Close"), m => Press(m, "No"));
+            Click(form, "Edit", "Undo");
+            Assert.NotEqual("yb", Editor(form).Text);
+        }
+
+        [Fact]
         public void CopyCutAndPasteUseTheClipboardAndThePasteHistory()
         {
             MainForm form = StartNew("one два");
@@ -127,7 +146,7 @@ namespace belneLor.Tests
                 r.Close();
             });
             Assert.Equal(3, Editor(form).SelectionStart);
-            form.Close();
+            Answer(() => form.Close(), m => Press(m, "No"));
 
             Config.Appearance.Reload();
             form = Start();

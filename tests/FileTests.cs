@@ -75,6 +75,15 @@ namespace belneLor.Tests
             Answer(() => Click(form, "File", "Save"), d => TypeName(d, "new.htm"));
             Assert.Equal("new", File.ReadAllText(Path.Combine(Dir, "new.htm")));
             Assert.Equal(Path.Combine(Dir, "new.htm"), RecentFiles(form).Last());
+
+            Directory.CreateDirectory(Path.Combine(Dir, "folder"));
+            Type(TextArea(form), "!");
+            Answer(() => Click(form, "File", "Save As"), d => TypeName(d, "folder"), m =>
+            {
+                Assert.StartsWith("Can't save file", MessageText(m));
+                Press(m, "OK");
+            });
+            Answer(() => Click(form, "File", "New"), m => Press(m, "Cancel"));
         }
 
         [Fact]
@@ -152,6 +161,10 @@ namespace belneLor.Tests
             Answer(() => Click(form, "File", "New"), m => Press(m, "No"));
             Assert.Equal("", Editor(form).Text);
             Assert.False(Editor(form).ReadOnly);
+
+            Type(TextArea(form), "z");
+            Answer(() => Click(form, "File", "Close"), m => Press(m, "Yes"), d => Click(d, "Cansel"));
+            Assert.Equal("z", Editor(form).Text);
         }
 
         [Fact]

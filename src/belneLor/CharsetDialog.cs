@@ -43,6 +43,8 @@ namespace belneLor
 
             listCharSets = new ListView();
             listCharSets.View = View.Details;
+            // Details view shows rows only under a column.
+            listCharSets.Columns.Add("Code page", -2, HorizontalAlignment.Left);
             // Each code page row gets a check box so it can be marked in the list.
             listCharSets.CheckBoxes = true;
             listCharSets.Font = Config.Settings.Instance.SysFont;
@@ -60,7 +62,6 @@ namespace belneLor
 
       bool EnumCodePagesProc(string locale)
         {
-            MessageBox.Show(locale);
             ListViewItem item = new ListViewItem(locale);
             listCharSets.Items.Add(item);
 

@@ -504,12 +504,12 @@ http://www.codeproject.com/KB/edit/FastColoredTextBox_.aspx
                                         this.FileNew();
                                         break;
                                 }
-                                // The file name is looked up by index when clicked. This stays
-                                // correct only because the menu is rebuilt after every change to
-                                // the list.
+                                // The file name is looked up by index when clicked, before the
+                                // save prompt: saving under a new name reorders the list.
                                 case MenuActions.FileRing:      {
+                                        string file = Config.Appearance.Instance.ResentFileList[item.Metka];
                                         if(this.WindowClose()) {
-                                                FileOpener(Config.Appearance.Instance.ResentFileList[item.Metka]);
+                                                FileOpener(file);
                                         }
                                         break;
                                 }
@@ -781,6 +781,9 @@ http://www.codeproject.com/KB/edit/FastColoredTextBox_.aspx", "belneLor", Messag
                                         this._File              = file;
                                         this.textBox.ReadOnly           = false;
                                         this._FileChanged       = false;
+                                        // The loaded text starts the undo history.
+                                        this.Undo               = buffer;
+                                        this.Undo1              = buffer;
                                         
                                         this.ResentFileMenuListAdd(_File);
                                 }
@@ -792,13 +795,14 @@ http://www.codeproject.com/KB/edit/FastColoredTextBox_.aspx", "belneLor", Messag
                 }
                 
                 /// <summary>
-                /// The changed flag is reset only after FileSaver returns. A write error leaves the
+                /// The changed flag is reset only when FileSaver succeeds. A write error leaves the
                 /// document marked as changed.
                 /// </summary>
                 private void FileSave() {
                         if((_File != null) && (_File != "")) {
-                                FileSaver(_File);
-                                this._FileChanged   = false;
+                                if(FileSaver(_File)) {
+                                        this._FileChanged   = false;
+                                }
                         } else {
                                 this.FileSaveAs();
                         }
@@ -808,8 +812,7 @@ http://www.codeproject.com/KB/edit/FastColoredTextBox_.aspx", "belneLor", Messag
                                 sfd.Dir             = Config.Appearance.Instance.WorkDir;
                                 sfd.SysFont         = Config.Settings.Instance.SysFont;
                                 
-                                if(sfd.ShowDialog() == DialogResult.OK) {
-                                        FileSaver(sfd.FullName);
+                                if((sfd.ShowDialog() == DialogResult.OK) && FileSaver(sfd.FullName)) {
                                         
                                         // _File is updated only after a successful write, so a
                                         // failed Save As keeps the old file name.
@@ -820,12 +823,19 @@ http://www.codeproject.com/KB/edit/FastColoredTextBox_.aspx", "belneLor", Messag
                                 }
                         }
                 }
-                private void FileSaver(string file) {
+                private bool FileSaver(string file) {
                         // Always overwrites the whole file (append is false), using the same
-                        // current charset that is used for reading. Exceptions are not caught
-                        // here, so a failed write reaches the caller before _FileChanged is reset.
-                        using (StreamWriter sw = new StreamWriter(file, false, Config.Appearance.Instance.CurrentEncoding)) {
-                                sw.Write(textBox.Text);
+                        // current charset that is used for reading. A failed write is shown and
+                        // returns false, so the caller does not reset _FileChanged.
+                        try {
+                                using (StreamWriter sw = new StreamWriter(file, false, Config.Appearance.Instance.CurrentEncoding)) {
+                                        sw.Write(textBox.Text);
+                                }
+                                return true;
+                        }
+                        catch (Exception e) {
+                                MessageBox.Show("Can't save file\n" + e.Message, "belneLor");
+                                return false;
                         }
                 }
                 
@@ -866,20 +876,22 @@ http://www.codeproject.com/KB/edit/FastColoredTextBox_.aspx
 
                 /// <summary>
                 /// Settings are saved only when the user does not cancel the save prompt. Closing
-                /// the form by other means saves them through the Closing handler.
+                /// the form by other means asks and saves them through the Closing handler.
                 /// </summary>
                 private void FileExit() {
                         if(this.WindowClose()) {
+                                // Answered here, so the Closing handler does not ask again.
+                                this._FileChanged   = false;
                                 this.SaveConfigs();
                                 Application.Exit();
                         }
                 }
                 
                 /// <summary>
-                /// Returns false only when the user cancels, and every caller then keeps the
-                /// current document. Yes saves first and No drops the changes, and both return
-                /// true. When nothing has changed, the undo history is cleared so Undo cannot bring
-                /// back text from the previous document.
+                /// Returns false when the user cancels, or answers Yes and the save does not
+                /// happen, and every caller then keeps the current document. Yes saves first and
+                /// No drops the changes. Whenever it returns true, the undo history is cleared so
+                /// Undo cannot bring back text from the previous document.
                 /// </summary>
                 private bool WindowClose() {
                         bool retVal = true;
@@ -887,15 +899,17 @@ http://www.codeproject.com/KB/edit/FastColoredTextBox_.aspx
                                 DialogResult dlgres = MessageBox.Show("Save changes to the following file?\n" + _File, "belneLor", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button3);
                                 if(dlgres == DialogResult.Yes) {
                                         // FileSave falls back to Save As when there is no file
-                                        // name. If that dialog is cancelled, this method still
-                                        // returns true, and the unsaved text is lost.
+                                        // name. If that dialog is cancelled or the write fails,
+                                        // the text is still changed and the document is kept.
                                         this.FileSave();
+                                        retVal = !this._FileChanged;
                                 }
                                 else
                                 if(dlgres == DialogResult.Cancel) {
                                         retVal = false;
                                 }
-                        } else {
+                        }
+                        if(retVal) {
                                 Undo = "";
                                 Undo1 = "";
                         }
@@ -906,6 +920,7 @@ http://www.codeproject.com/KB/edit/FastColoredTextBox_.aspx
                 #region Saving Config
 
                 private void MainFormFormClosing(object sender, CancelEventArgs e) {
+                        e.Cancel = !this.WindowClose();
                         this.SaveConfigs();
                 }
                 
