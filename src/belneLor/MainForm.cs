@@ -813,7 +813,6 @@ http://www.codeproject.com/KB/edit/FastColoredTextBox_.aspx", "belneLor", Messag
                                 sfd.SysFont         = Config.Settings.Instance.SysFont;
                                 
                                 if((sfd.ShowDialog() == DialogResult.OK) && FileSaver(sfd.FullName)) {
-                                        
                                         // _File is updated only after a successful write, so a
                                         // failed Save As keeps the old file name.
                                         this._File              = sfd.FullName;
