@@ -62,8 +62,8 @@ namespace Lannorix.CF.Forms
                 AutoScaleMode = AutoScaleMode.Dpi;
             }
             
-            // This starting height sizes the name box only. Line 151 then replaces it with the
-            // box's real height.
+            // This starting height sizes the name box only. Once the name box exists, its real
+            // height replaces it.
             baseHeight = VGA ? 22 : 18;
             _SysFont = new Font(FontFamily.GenericSansSerif, (VGA) ? 7.0f: 8.0f, FontStyle.Regular);
             Font = _SysFont;
@@ -412,7 +412,7 @@ namespace Lannorix.CF.Forms
             if (strPath != "\\")
             {
                 oItem = new ListViewItem("..");
-                oItem.Tag = (object)(-1);
+                oItem.Tag = -1;
                 listView1.Items.Add(oItem);
             }
             var dir = new DirectoryInfo(strPath); //Directory
@@ -444,36 +444,36 @@ namespace Lannorix.CF.Forms
                     _ImageIcons.Images.Add(Images.ResizedBitmapFromIcon(InfoAboutFile.GetFileIcon(Path.Combine(strPath, strSDir))));
                 // Relies on exactly one image being added per item.
                 oItem.ImageIndex = _ImageIcons.Images.Count - 1;
-                oItem.Tag = (object)0;
+                oItem.Tag = 0;
                 listView1.Items.Add(oItem);
             }
 
 
             // extenshion is a search pattern. The default "*" lists every file, while something
             // like "*.htm" narrows the files only. Folders are always listed.
-            var SubDir = dir.GetFiles(extenshion);
-            var arrLstForSorted = new ArrayList(SubDir.Length);
-            foreach (FileInfo sfile in SubDir)
+            var files = dir.GetFiles(extenshion);
+            var arrLstForSorted = new ArrayList(files.Length);
+            foreach (FileInfo sfile in files)
                 arrLstForSorted.Add(sfile);
             
             
             arrLstForSorted.Sort(new myFileSort());            
 
-            foreach (FileInfo strSubDir in arrLstForSorted)
+            foreach (FileInfo file in arrLstForSorted)
             {
-                oItem = new ListViewItem(strSubDir.Name);
+                oItem = new ListViewItem(file.Name);
                 if (_SmallIcon)
-                    _ImageIcons.Images.Add(InfoAboutFile.GetFileIcon(strSubDir.FullName));
+                    _ImageIcons.Images.Add(InfoAboutFile.GetFileIcon(file.FullName));
                 else
-                   _ImageIcons.Images.Add(Images.ResizedBitmapFromIcon(InfoAboutFile.GetFileIcon(strSubDir.FullName)));
+                   _ImageIcons.Images.Add(Images.ResizedBitmapFromIcon(InfoAboutFile.GetFileIcon(file.FullName)));
                 oItem.ImageIndex = _ImageIcons.Images.Count - 1;
-                oItem.Tag = (object)1;
+                oItem.Tag = 1;
 
 
                 // Divides by 1024 while the value is above 1024, up to GiB. For example, 1572864
                 // bytes gives 1536 KiB, which gives "1.5 MiB". Exactly 1024 stays "1024 B". At
                 // most two decimals are shown.
-                double d = strSubDir.Length;
+                double d = file.Length;
                 string digit = " B";
                 if (d > 1024)
                 {
