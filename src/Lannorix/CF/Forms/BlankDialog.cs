@@ -30,7 +30,7 @@ namespace Lannorix.CF.Forms
         /// </summary>
         public BlankDialog()
         {
-            VGA = CF.Drawing.Display.VGA;
+            VGA = Display.VGA;
             if (VGA)
             {
                 AutoScaleDimensions = new SizeF(192F, 192F);
@@ -50,7 +50,7 @@ namespace Lannorix.CF.Forms
                 mainMenu = new MainMenu();
                 MenuItem menuItemCansel = new MenuItem();
                 menuItemCansel.Text = "Cansel";
-                menuItemCansel.Click += new EventHandler(mi_Click);
+                menuItemCansel.Click += new EventHandler(miCansel_Click);
                 mainMenu.MenuItems.Add(menuItemCansel);
                 MenuItem menuItemOK = new MenuItem();
                 menuItemOK.Text = "OK";
@@ -60,7 +60,7 @@ namespace Lannorix.CF.Forms
                 ResumeLayout(false);
         }
 
-        private void mi_Click(object sender, EventArgs e)
+        private void miCansel_Click(object sender, EventArgs e)
         {
             // The result is set before closing, so the caller sees Cancel.
             DialogResult = DialogResult.Cancel;
@@ -133,8 +133,7 @@ namespace Lannorix.CF.Forms
             numericUpDownBlue = new NumericUpDown();
             SuspendLayout();
 
-            int trackWidth;
-            trackWidth = ClientSize.Width - 10;
+            int trackWidth = ClientSize.Width - 10;
             _trackHeight = (int)(_baseHeight * 1.5);
 
             _numerickWidth = _baseHeight * 3;
