@@ -18,7 +18,7 @@ namespace belneLor
         /// Called once for each code page with its identifier as text; returning true asks for the
         /// next one, false stops the enumeration.
         /// </summary>
-        private delegate bool CODEPAGE_ENUMPROC(string lpLocaleString);
+        private delegate bool CODEPAGE_ENUMPROC(string lpCodePageString);
         #region Constants
         /// <summary>
         /// CODEPAGE_ENUMPROC code page flags referenced by EnumSystemCodePages
@@ -31,11 +31,11 @@ namespace belneLor
         /// <summary>
         /// Enumerates the code pages installed on the system
         /// </summary>
-        /// <param name="lpLocaleEnumProc">A pointer to an application-defined callback function.</param>
+        /// <param name="lpCodePageEnumProc">A pointer to an application-defined callback function.</param>
         /// <param name="dwFlags">CODEPAGE_INSTALLED</param>
         /// <returns></returns>
         [DllImport("Coredll.dll")]
-        static extern bool EnumSystemCodePages(CODEPAGE_ENUMPROC lpLocaleEnumProc, int dwFlags);
+        static extern bool EnumSystemCodePages(CODEPAGE_ENUMPROC lpCodePageEnumProc, int dwFlags);
 
         public CharsetDialog()
         {
@@ -60,9 +60,9 @@ namespace belneLor
             ResumeLayout();
         }
 
-      bool EnumCodePagesProc(string locale)
+      bool EnumCodePagesProc(string codePage)
         {
-            ListViewItem item = new ListViewItem(locale);
+            ListViewItem item = new ListViewItem(codePage);
             listCharSets.Items.Add(item);
 
 
