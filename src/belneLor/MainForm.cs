@@ -61,8 +61,6 @@ namespace belneLor {
                         this.Font                   = Config.Settings.Instance.SysFont;
                         this.Text                   = "belneLor";
                         
-                        System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(MainForm));
-                        
                         mainMenu            = new MainMenu();
                         
                         SyntaxHighlighter highlighter = new SyntaxHighlighter();
@@ -617,9 +615,8 @@ http://www.codeproject.com/KB/edit/FastColoredTextBox_.aspx", "belneLor", Messag
                 /// </summary>
                 public void MenuItemColorShemeClick(object sender, System.EventArgs e) {
                         UncommonMenuItem item   = (UncommonMenuItem)sender;
-                        MenuActions ma          = item.Action;
                         
-                        switch (ma) {
+                        switch (item.Action) {
                                 case MenuActions.ColorLangCs:   {
                                         textBox.Language = Language.CSharp;
                                         break;
@@ -866,7 +863,7 @@ http://www.codeproject.com/KB/edit/FastColoredTextBox_.aspx
 
 
 
-" + "";
+";
                                 this.textBox.ReadOnly   = true;
                                 this._FileChanged   = false;
                                 this._File          = "";
