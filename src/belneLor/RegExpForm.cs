@@ -191,8 +191,7 @@ namespace belneLor
 			int columnWidth3 = (int) (ClientSize.Width*0.5);
 			int columnWidth4 = (ClientSize.Width/5);
 
-			ColumnHeader columnHeader;
-			columnHeader = new ColumnHeader();
+			ColumnHeader columnHeader = new ColumnHeader();
 			columnHeader.Text = "Value";
 			columnHeader.Width = columnWidth1;
 			listViewMatches.Columns.Add(columnHeader);
@@ -246,8 +245,7 @@ namespace belneLor
 
 			tabPage3.Controls.Add(listViewDetail);
 
-			ContextMenu cm;
-			cm = new ContextMenu();
+			ContextMenu cm = new ContextMenu();
 
 			umi = new UncommonMenuItem(MenuActions.ClipPaste, "Paste");
 			umi.Click += new EventHandler(umi_Click);
@@ -260,16 +258,14 @@ namespace belneLor
 			cm.MenuItems.Add(umi);
 			textBoxPattern.ContextMenu = cm;
 
-			ContextMenu cm1;
-			cm1 = new ContextMenu();
+			ContextMenu cm1 = new ContextMenu();
 
 			umi = new UncommonMenuItem(MenuActions.RegExGoToMatches, "Go To");
 			umi.Click += new EventHandler(umi_Click);
 			cm1.MenuItems.Add(umi);
 			listViewMatches.ContextMenu = cm1;
 
-			ContextMenu cm2;
-			cm2 = new ContextMenu();
+			ContextMenu cm2 = new ContextMenu();
 
 			umi = new UncommonMenuItem(MenuActions.RegExGoToDetail, "Go To");
 			umi.Click += new EventHandler(umi_Click);
